@@ -16,6 +16,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Diagnostics;
+using System.Linq;
 using FileReferenceEditor;
 
 
@@ -630,21 +631,21 @@ namespace LanroRen
         /// <summary>
         /// Compares the include and exclude lists of the five asset types that have input folders
         /// with those held by hkDataStore. Project has no paths and is not part of the test. The
-        /// test stops at the first list whose Equals returns false.
+        /// lists are compared entry by entry, and the test stops at the first list that differs.
         /// </summary>
         public bool PathsDifferFromDataStore()
         {
             // are the settings in this dlg different from hkDataStore? if so, record a change
-            return !m_assetLocationInfo.AnimationsIncludePaths.Equals( hkDataStore.AssetLocationInfo.AnimationsIncludePaths )
-                || !m_assetLocationInfo.AnimationsExcludePaths.Equals( hkDataStore.AssetLocationInfo.AnimationsExcludePaths )
-                || !m_assetLocationInfo.BehaviorsIncludePaths.Equals( hkDataStore.AssetLocationInfo.BehaviorsIncludePaths )
-                || !m_assetLocationInfo.BehaviorsExcludePaths.Equals( hkDataStore.AssetLocationInfo.BehaviorsExcludePaths )
-                || !m_assetLocationInfo.CharactersIncludePaths.Equals( hkDataStore.AssetLocationInfo.CharactersIncludePaths )
-                || !m_assetLocationInfo.CharactersExcludePaths.Equals( hkDataStore.AssetLocationInfo.CharactersExcludePaths )
-                || !m_assetLocationInfo.CharacterAssetsIncludePaths.Equals( hkDataStore.AssetLocationInfo.CharacterAssetsIncludePaths )
-                || !m_assetLocationInfo.CharacterAssetsExcludePaths.Equals( hkDataStore.AssetLocationInfo.CharacterAssetsExcludePaths )
-                || !m_assetLocationInfo.TerrainsIncludePaths.Equals( hkDataStore.AssetLocationInfo.TerrainsIncludePaths )
-                || !m_assetLocationInfo.TerrainsExcludePaths.Equals( hkDataStore.AssetLocationInfo.TerrainsExcludePaths )
+            return !m_assetLocationInfo.AnimationsIncludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.AnimationsIncludePaths )
+                || !m_assetLocationInfo.AnimationsExcludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.AnimationsExcludePaths )
+                || !m_assetLocationInfo.BehaviorsIncludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.BehaviorsIncludePaths )
+                || !m_assetLocationInfo.BehaviorsExcludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.BehaviorsExcludePaths )
+                || !m_assetLocationInfo.CharactersIncludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.CharactersIncludePaths )
+                || !m_assetLocationInfo.CharactersExcludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.CharactersExcludePaths )
+                || !m_assetLocationInfo.CharacterAssetsIncludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.CharacterAssetsIncludePaths )
+                || !m_assetLocationInfo.CharacterAssetsExcludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.CharacterAssetsExcludePaths )
+                || !m_assetLocationInfo.TerrainsIncludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.TerrainsIncludePaths )
+                || !m_assetLocationInfo.TerrainsExcludePaths.SequenceEqual( hkDataStore.AssetLocationInfo.TerrainsExcludePaths )
                 ;
         }
 
@@ -1321,6 +1322,16 @@ namespace LanroRen
 
         private void postExportChooseButton_Click( object sender, EventArgs e )
         {
+            // The chosen file replaces the command, and TextChanged stores it. Cancel changes
+            // nothing.
+            using( OpenFileDialog dlg = new OpenFileDialog() )
+            {
+                dlg.Title = "Choose Post Export Command";
+                if( dlg.ShowDialog( this ) == DialogResult.OK )
+                {
+                    postExportTextBox.Text = dlg.FileName;
+                }
+            }
         }
 
         private void postExportTextBox_TextChanged( object sender, EventArgs e )
