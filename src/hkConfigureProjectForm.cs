@@ -86,17 +86,30 @@ namespace LanroRen
         /// previous tip text.
         /// </summary>
         private ToolTip m_tooltip = new ToolTip();
+        /// <summary>
+        /// The last menu the Macros button showed. It is disposed when the next one is made and
+        /// when the form is disposed.
+        /// </summary>
+        private ContextMenu m_macrosMenu = null;
 
 
         /// <summary>
-        /// Disposes the designer container only when called from Dispose(), not from the finalizer,
-        /// then lets the base form release its own resources.
+        /// Disposes the designer container, the tooltip and the last Macros menu only when called
+        /// from Dispose(), not from the finalizer, then lets the base form release its own resources.
         /// </summary>
         protected override void Dispose( bool disposing )
         {
             if( disposing && (components != null) )
             {
                 components.Dispose();
+            }
+            if( disposing )
+            {
+                m_tooltip.Dispose();
+                if( m_macrosMenu != null )
+                {
+                    m_macrosMenu.Dispose();
+                }
             }
             base.Dispose( disposing );
         }
@@ -650,8 +663,8 @@ namespace LanroRen
         }
 
         /// <summary>
-        /// Tests the six per-type export items and the post-export command against hkDataStore,
-        /// stopping at the first difference.
+        /// Tests the six per-type export items, the post-export command and its enable flag against
+        /// hkDataStore, stopping at the first difference.
         /// </summary>
         private bool CheckPlatformOptionsChanged()
         {
@@ -662,7 +675,8 @@ namespace LanroRen
                 || m_platformExportConfig.CharactersItem != hkDataStore.PlatformExportConfig.CharactersItem
                 || m_platformExportConfig.TerrainsItem != hkDataStore.PlatformExportConfig.TerrainsItem 
                 || m_platformExportConfig.ProjectItem != hkDataStore.PlatformExportConfig.ProjectItem 
-                || m_platformExportConfig.PostExportCommand != hkDataStore.PlatformExportConfig.PostExportCommand )
+                || m_platformExportConfig.PostExportCommand != hkDataStore.PlatformExportConfig.PostExportCommand
+                || m_platformExportConfig.EnablePostExportCommand != hkDataStore.PlatformExportConfig.EnablePostExportCommand )
             {
                 return true;
             }
@@ -1406,7 +1420,11 @@ namespace LanroRen
             }
             envNames.Sort();
 
-            ContextMenu menu = new ContextMenu();
+            if( m_macrosMenu != null )
+            {
+                m_macrosMenu.Dispose();
+            }
+            ContextMenu menu = m_macrosMenu = new ContextMenu();
 
             foreach( string name in internalNames )
             {

@@ -197,6 +197,12 @@ namespace LanroRen.Tests
             }, "okButton" );
             Assert.True( hkDataStore.PlatformExportConfig.EnablePostExportCommand );
             Assert.Equal( command, hkDataStore.PlatformExportConfig.PostExportCommand );
+
+            // Clearing only the box is a change too.
+            hkDataStore.ProjectConfig.Dirty = false;
+            ConfigureAgain( main, dlg => Find<CheckBox>( dlg, "enablePostExportCommandCheckBox" ).Checked = false, "okButton" );
+            Assert.False( hkDataStore.PlatformExportConfig.EnablePostExportCommand );
+            Assert.True( hkDataStore.ProjectConfig.Dirty );
             main.Close();
         }
 
