@@ -601,14 +601,14 @@ namespace LanroRen
             updatePostExportEnables();
 
             // hide selection UI when we are in single folder mode
-            bool mulitMode = hkDataStore.MultipleSearchPathsEnabled;
+            bool multiMode = hkDataStore.MultipleSearchPathsEnabled;
             // Multi-path mode shows only the include list. Single-folder mode shows the text box
             // and the two radios. The folder button stays visible in both modes.
-            theListBox.Visible = mulitMode;
-            assetAbsoluteRadioButton.Visible = !mulitMode;
-            assetRelativeRadioButton.Visible = !mulitMode;
-            assetTextBox.Visible = !mulitMode;
-            inputFolderGroupBoxLabel.Text = mulitMode ? "Include Paths" : "Input Folder";
+            theListBox.Visible = multiMode;
+            assetAbsoluteRadioButton.Visible = !multiMode;
+            assetRelativeRadioButton.Visible = !multiMode;
+            assetTextBox.Visible = !multiMode;
+            inputFolderGroupBoxLabel.Text = multiMode ? "Include Paths" : "Input Folder";
 
             assetTypesListBox.SelectedItem = "Character Assets";
             // The handler ignores its arguments, so passing null is fine. This call forces the
