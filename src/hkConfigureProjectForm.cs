@@ -784,13 +784,13 @@ namespace LanroRen
 
         /// <summary>
         /// Checks exactly one of the two asset radios, according to whether the current text is an
-        /// absolute path. The ternaries reduce to IsAbsolutePath and its negation.
+        /// absolute path.
         /// </summary>
         private void UpdateAssetRadioButtons()
         {
             m_initializing = true;
-            assetAbsoluteRadioButton.Checked = (hkDirectoryUtils.IsAbsolutePath( assetTextBox.Text ) ? 1 : 0) != 0;
-            assetRelativeRadioButton.Checked = (hkDirectoryUtils.IsAbsolutePath( assetTextBox.Text ) ? 0 : 1) != 0;
+            assetAbsoluteRadioButton.Checked = hkDirectoryUtils.IsAbsolutePath( assetTextBox.Text );
+            assetRelativeRadioButton.Checked = !hkDirectoryUtils.IsAbsolutePath( assetTextBox.Text );
             m_initializing = false;
         }
 
