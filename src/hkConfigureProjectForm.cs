@@ -718,7 +718,7 @@ namespace LanroRen
                 // GetInclPaths returns a new list, so filling the list box cannot change
                 // m_assetLocationInfo.
                 List<string> inclPaths = GetInclPaths();
-                List<string> exclPaths = GetInclPaths();
+                List<string> exclPaths = GetExclPaths();
                 UpdateIncludePathsListBox( inclPaths, exclPaths );
             }
             else
