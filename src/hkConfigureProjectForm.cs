@@ -42,7 +42,7 @@ namespace LanroRen
         private System.Windows.Forms.CheckBox exportXMLFilesCheckBox;
         private System.Windows.Forms.Label varPreviewLabel;
         private System.Windows.Forms.TextBox envarPreviewTextBox;
-        private System.Windows.Forms.ListBox theListBox;
+        private System.Windows.Forms.ListBox includePathsListBox;
         private System.Windows.Forms.TextBox assetTextBox;
         private System.Windows.Forms.RadioButton assetAbsoluteRadioButton;
         private System.Windows.Forms.RadioButton assetRelativeRadioButton;
@@ -146,7 +146,7 @@ namespace LanroRen
             this.assetAbsoluteRadioButton = new System.Windows.Forms.RadioButton();
             this.assetChooseFolderButton = new System.Windows.Forms.Button();
             this.assetRelativeRadioButton = new System.Windows.Forms.RadioButton();
-            this.theListBox = new System.Windows.Forms.ListBox();
+            this.includePathsListBox = new System.Windows.Forms.ListBox();
             this.inputFolderGroupBoxLabel = new System.Windows.Forms.Label();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.label5 = new System.Windows.Forms.Label();
@@ -403,14 +403,14 @@ namespace LanroRen
             this.assetRelativeRadioButton.UseVisualStyleBackColor = true;
             this.assetRelativeRadioButton.CheckedChanged += new System.EventHandler( this.assetRelativeRadioButton_CheckedChanged );
             // 
-            // theListBox
+            // includePathsListBox
             // 
-            this.theListBox.FormattingEnabled = true;
-            this.theListBox.Location = new System.Drawing.Point( 11, 19 );
-            this.theListBox.Name = "theListBox";
-            this.theListBox.Size = new System.Drawing.Size( 620, 82 );
-            this.theListBox.TabIndex = 4;
-            this.theListBox.DoubleClick += new System.EventHandler( this.theListBox_DoubleClick );
+            this.includePathsListBox.FormattingEnabled = true;
+            this.includePathsListBox.Location = new System.Drawing.Point( 11, 19 );
+            this.includePathsListBox.Name = "includePathsListBox";
+            this.includePathsListBox.Size = new System.Drawing.Size( 620, 82 );
+            this.includePathsListBox.TabIndex = 4;
+            this.includePathsListBox.DoubleClick += new System.EventHandler( this.includePathsListBox_DoubleClick );
             // 
             // inputFolderGroupBoxLabel
             // 
@@ -457,7 +457,7 @@ namespace LanroRen
             this.inputFolderGroupBox.Controls.Add( this.assetAbsoluteRadioButton );
             this.inputFolderGroupBox.Controls.Add( this.assetChooseFolderButton );
             this.inputFolderGroupBox.Controls.Add( this.assetRelativeRadioButton );
-            this.inputFolderGroupBox.Controls.Add( this.theListBox );
+            this.inputFolderGroupBox.Controls.Add( this.includePathsListBox );
             this.inputFolderGroupBox.Location = new System.Drawing.Point( 158, 41 );
             this.inputFolderGroupBox.Name = "inputFolderGroupBox";
             this.inputFolderGroupBox.Size = new System.Drawing.Size( 674, 111 );
@@ -604,7 +604,7 @@ namespace LanroRen
             bool multiMode = hkDataStore.MultipleSearchPathsEnabled;
             // Multi-path mode shows only the include list. Single-folder mode shows the text box
             // and the two radios. The folder button stays visible in both modes.
-            theListBox.Visible = multiMode;
+            includePathsListBox.Visible = multiMode;
             assetAbsoluteRadioButton.Visible = !multiMode;
             assetRelativeRadioButton.Visible = !multiMode;
             assetTextBox.Visible = !multiMode;
@@ -1230,10 +1230,10 @@ namespace LanroRen
         /// </summary>
         private void UpdateIncludePathsListBox( List<string> inclPaths, List<string> exclPaths )
         {
-            theListBox.Items.Clear();
+            includePathsListBox.Items.Clear();
             foreach( string path in inclPaths )
             {
-                theListBox.Items.Add( path );
+                includePathsListBox.Items.Add( path );
             }
         }
 
@@ -1320,7 +1320,7 @@ namespace LanroRen
         /// Same action as double-clicking an asset type: it opens the folder chooser or the
         /// include/exclude editor for the selected type.
         /// </summary>
-        private void theListBox_DoubleClick( object sender, EventArgs e )
+        private void includePathsListBox_DoubleClick( object sender, EventArgs e )
         {
             // mimic a click on the folder button
             assetChooseFolderButton.PerformClick();

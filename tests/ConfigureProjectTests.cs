@@ -224,7 +224,7 @@ namespace LanroRen.Tests
                     Find<Button>( editor, "okButton" ).PerformClick();
                 } );
                 Find<Button>( dlg, "assetChooseFolderButton" ).PerformClick();
-                Assert.Equal( new object[] { "b" }, Find<ListBox>( dlg, "theListBox" ).Items.Cast<object>() );
+                Assert.Equal( new object[] { "b" }, Find<ListBox>( dlg, "includePathsListBox" ).Items.Cast<object>() );
             }, "okButton" );
             Assert.Equal( new[] { "b" }, hkDataStore.AssetLocationInfo.CharacterAssetsIncludePaths );
             Assert.Empty( hkDataStore.AssetLocationInfo.CharacterAssetsExcludePaths );
